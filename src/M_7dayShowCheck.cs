@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class M_7dayShowCheck : MonoBehaviour
+{
+	private static UnityAction cb;
+
+	private void Start()
+	{
+		int signCount = PlayerPrefs.GetInt("SignCount", 0);
+		int showDay = -1;
+		string startDateText = PlayerPrefs.GetString("SignStartDate", string.Empty);
+		int dayNumber = -1;
+		if (startDateText == string.Empty)
+		{
+			showDay = 1;
+			dayNumber = 1;
+		}
+		else
+		{
+			DateTime startDate = Convert.ToDateTime(startDateText);
+			DateTime today = DateTime.Today;
+			TimeSpan timeSpan = today - startDate;
+			if (timeSpan.TotalDays < 0.0)
+			{
+				PlayerPrefs.SetInt("SignCount", 0);
+				PlayerPrefs.DeleteKey("SignStartDate");
+				PlayerPrefs.DeleteKey("SignLoopDate");
+				startDateText = string.Empty;
+				showDay = 1;
+			}
+			// The start day counts as day 1. For example, a start three days ago gives day 4.
+			dayNumber = (int)timeSpan.TotalDays + 1;
+			if (dayNumber - signCount < 0)
+			{
+				PlayerPrefs.SetInt("SignCount", 0);
+				PlayerPrefs.DeleteKey("SignStartDate");
+				PlayerPrefs.DeleteKey("SignLoopDate");
+				startDateText = string.Empty;
+				showDay = 1;
+			}
+			// Exactly one claim per elapsed day means the streak is intact, so today's reward is
+			// offered.
+			if (signCount == dayNumber - 1)
+			{
+				showDay = dayNumber;
+			}
+			else if (signCount < 7 && dayNumber - signCount > 1)
+			{
+				// A streak under seven with a skipped day is wiped and restarts at day 1.
+				PlayerPrefs.SetInt("SignCount", 0);
+				PlayerPrefs.DeleteKey("SignStartDate");
+				PlayerPrefs.DeleteKey("SignLoopDate");
+				startDateText = string.Empty;
+				showDay = 1;
+			}
+			else if (signCount == 7 && dayNumber > 7)
+			{
+				// After a full week, the loop reward is offered at most once per calendar day,
+				// tracked by SignLoopDate.
+				string loopDateText = PlayerPrefs.GetString("SignLoopDate", string.Empty);
+				if (loopDateText == string.Empty)
+				{
+					showDay = 7;
+				}
+				else
+				{
+					DateTime loopDate = Convert.ToDateTime(loopDateText);
+					if (loopDate < DateTime.Today)
+					{
+						showDay = 7;
+					}
+					else
+					{
+						showDay = -1;
+					}
+				}
+			}
+		}
+		if (showDay > 7)
+		{
+			showDay = 7;
+		}
+		if (showDay > 0 && showDay <= 7)
+		{
+			base.transform.Find("7day").gameObject.SetActive(value: true);
+		}
+		Button.ButtonClickedEvent onClick = base.transform.Find("7day").Find("C").Find("button")
+			.GetComponent<Button>().onClick;
+		onClick.AddListener(delegate
+		{
+			if (Acitivity7DayInit.targetDay > 0 && Acitivity7DayInit.targetDay <= 7)
+			{
+				// This is stored with the current culture's format and read back with
+				// Convert.ToDateTime.
+				string todayText = DateTime.Today.ToString();
+				int count = PlayerPrefs.GetInt("SignCount", 0);
+				if (Acitivity7DayInit.targetDay == 1)
+				{
+					PlayerPrefs.SetString("SignStartDate", todayText);
+				}
+				count++;
+				if (count > 7)
+				{
+					count = 7;
+				}
+				PlayerPrefs.SetInt("SignCount", count);
+				if (Acitivity7DayInit.loopGet)
+				{
+					// The loop reward uses entry 7, while daily rewards use targetDay - 1 (0-6).
+					GiftItem loopGift = Activity7dayConfig.instance._7dayConfig[7];
+					PlayerPrefs.SetString("SignLoopDate", DateTime.Today.ToString());
+					initGiftItem1.getItems(loopGift._typecounts, isTrue: true);
+				}
+				else
+				{
+					GiftItem dayGift = Activity7dayConfig.instance._7dayConfig[Acitivity7DayInit.targetDay - 1];
+					initGiftItem1.getItems(dayGift._typecounts, isTrue: true);
+				}
+				// This blocks a second claim until targetDay is set again.
+				Acitivity7DayInit.targetDay = -1;
+				Transform transform = GameObject.Find("7day").transform.Find("C");
+				transform.Find("button").gameObject.GetComponent<Image>().color = new Color(0.5372549f, 0.5372549f, 0.5372549f, 1f);
+				for (int i = 1; i <= 7; i++)
+				{
+					transform.Find(i.ToString()).Find("Content").GetComponent<Acitivity7DayInit>()
+						.refreshUI();
+				}
+				GameObject.Find("7day").SetActive(value: false);
+				Acitivity7DayInit.loopGet = false;
+			}
+		});
+	}
+}
