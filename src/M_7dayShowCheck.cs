@@ -83,6 +83,8 @@ public class M_7dayShowCheck : MonoBehaviour
 		{
 			showDay = 7;
 		}
+		Acitivity7DayInit.targetDay = showDay;
+		Acitivity7DayInit.loopGet = showDay == 7 && signCount == 7;
 		if (showDay > 0 && showDay <= 7)
 		{
 			base.transform.Find("7day").gameObject.SetActive(value: true);

@@ -469,6 +469,7 @@ public class UI : SingletonManager<UI>
 	/// </summary>
 	private static void ShowRateUs()
 	{
+		Application.OpenURL("market://details?id=" + Application.identifier);
 	}
 
 	public void updateDataSpirit()
@@ -1013,6 +1014,7 @@ public class UI : SingletonManager<UI>
 	{
 		shopTitle.GetComponent<Text>().text = UnityGlobalObject<LanguageLocalizationManager>.GetInstance().GetString("SHOP");
 		OpenSecondBox();
+		_giftShop.Add(type);
 
 		click.Play();
 	}
@@ -1067,6 +1069,7 @@ public class UI : SingletonManager<UI>
 		}
 
 		CloseSecondBox();
+		_ResouceShop.Close();
 	}
 
 	public void OpenSecondBox()
