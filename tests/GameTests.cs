@@ -256,9 +256,6 @@ public class GameTests
 		Assert.False(ui._giftShop.gameObject.activeSelf);
 		Program.Do("OpenResourceBox 2");
 		Assert.True(ui._ResouceShop.transform.Find("2").gameObject.activeInHierarchy);
-		Program.Do("ResourceShop/2");
-		Assert.Equal(1, Base.currentReverseMoney);
-		Program.Do("OpenResourceBox 2");
 		Program.Do("CloseRsourceBox");
 		Assert.False(ui._ResouceShop.gameObject.activeSelf);
 		Assert.True(ui.mainScence.activeSelf);

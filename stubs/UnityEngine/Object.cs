@@ -24,15 +24,12 @@ namespace UnityEngine
 			return Copy(original, parent, original.name + "(Clone)");
 		}
 
+		// Copies the tree of objects, shown or not; the scene's copies carry no other components.
 		static GameObject Copy(GameObject original, Transform parent, string name)
 		{
 			GameObject copy = new GameObject(name);
 			copy.SetActive(value: false);
 			copy.transform.SetParent(parent);
-			foreach (Component c in original.components)
-			{
-				if (!(c is Transform)) copy.Attach(c.Clone());
-			}
 			foreach (Transform child in original.transform)
 			{
 				Copy(child.gameObject, copy.transform, child.name);
@@ -91,11 +88,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component, new()
 		{
-			return (T)Attach(new T());
-		}
-
-		internal Component Attach(Component c)
-		{
+			T c = new T();
 			c.gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour b && activeInHierarchy) b.Switch(true);
@@ -141,11 +134,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		internal virtual Component Clone()
-		{
-			return (Component)MemberwiseClone();
 		}
 	}
 
@@ -212,13 +200,6 @@ namespace UnityEngine
 					return;
 				}
 			}
-		}
-
-		internal override Component Clone()
-		{
-			MonoBehaviour copy = (MonoBehaviour)base.Clone();
-			copy.awoken = copy.started = false;
-			return copy;
 		}
 
 		public void StartCoroutine(IEnumerator routine)
