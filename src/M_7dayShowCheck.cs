@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -20,7 +21,7 @@ public class M_7dayShowCheck : MonoBehaviour
 		}
 		else
 		{
-			DateTime startDate = Convert.ToDateTime(startDateText);
+			DateTime startDate = Convert.ToDateTime(startDateText, CultureInfo.InvariantCulture);
 			DateTime today = DateTime.Today;
 			TimeSpan timeSpan = today - startDate;
 			if (timeSpan.TotalDays < 0.0)
@@ -41,9 +42,9 @@ public class M_7dayShowCheck : MonoBehaviour
 				startDateText = string.Empty;
 				showDay = 1;
 			}
-			// Exactly one claim per elapsed day means the streak is intact, so today's reward is
-			// offered.
-			if (signCount == dayNumber - 1)
+			// Within the first week, exactly one claim per elapsed day means the streak is intact, so
+			// today's reward is offered.
+			if (signCount < 7 && signCount == dayNumber - 1)
 			{
 				showDay = dayNumber;
 			}
@@ -67,7 +68,7 @@ public class M_7dayShowCheck : MonoBehaviour
 				}
 				else
 				{
-					DateTime loopDate = Convert.ToDateTime(loopDateText);
+					DateTime loopDate = Convert.ToDateTime(loopDateText, CultureInfo.InvariantCulture);
 					if (loopDate < DateTime.Today)
 					{
 						showDay = 7;
@@ -95,9 +96,9 @@ public class M_7dayShowCheck : MonoBehaviour
 		{
 			if (Acitivity7DayInit.targetDay > 0 && Acitivity7DayInit.targetDay <= 7)
 			{
-				// This is stored with the current culture's format and read back with
-				// Convert.ToDateTime.
-				string todayText = DateTime.Today.ToString();
+				// This is stored with the invariant culture's format and read back with it, so a change
+				// of the device's language or region does not change how it reads.
+				string todayText = DateTime.Today.ToString(CultureInfo.InvariantCulture);
 				int count = PlayerPrefs.GetInt("SignCount", 0);
 				if (Acitivity7DayInit.targetDay == 1)
 				{
@@ -113,7 +114,7 @@ public class M_7dayShowCheck : MonoBehaviour
 				{
 					// The loop reward uses entry 7, while daily rewards use targetDay - 1 (0-6).
 					GiftItem loopGift = Activity7dayConfig.instance._7dayConfig[7];
-					PlayerPrefs.SetString("SignLoopDate", DateTime.Today.ToString());
+					PlayerPrefs.SetString("SignLoopDate", DateTime.Today.ToString(CultureInfo.InvariantCulture));
 					initGiftItem1.getItems(loopGift._typecounts, isTrue: true);
 				}
 				else

@@ -207,11 +207,8 @@ public class UI : SingletonManager<UI>
 		CMPAdmobManager.Instance.OnRewardBasedVideoAdRewarded -= onHandleRewardBasedVideoAdRewarded;
 	}
 
-	private void Awake()
+	private void OnEnable()
 	{
-        _textLoadingAds = ADBox.transform.Find("revive2").transform.Find("ADLOAD").transform.gameObject.GetComponent<Text>();
-		_imageLoadingAds = ADBox.transform.Find("revive2").transform.Find("CIRCLE").transform.gameObject.GetComponent<Image>();
-
 		CMPAdmobManager.Instance.OnBannerAdClosed += onHandleBannerAdClosed;
 
 		CMPAdmobManager.Instance.OnInterstitialAdFailed += onHandleInterstitialAdFailed;
@@ -222,6 +219,12 @@ public class UI : SingletonManager<UI>
 		CMPAdmobManager.Instance.OnRewardBasedVideoAdOpened += onHandleRewardBasedVideoAdOpened;
 		CMPAdmobManager.Instance.OnRewardBasedVideoAdClosed += onHandleRewardBasedVideoAdClosed;
 		CMPAdmobManager.Instance.OnRewardBasedVideoAdRewarded += onHandleRewardBasedVideoAdRewarded;
+	}
+
+	private void Awake()
+	{
+        _textLoadingAds = ADBox.transform.Find("revive2").transform.Find("ADLOAD").transform.gameObject.GetComponent<Text>();
+		_imageLoadingAds = ADBox.transform.Find("revive2").transform.Find("CIRCLE").transform.gameObject.GetComponent<Image>();
 
 		var canvasScaler = GetComponent<CanvasScaler>();
 		float widthTmp = Screen.width / canvasScaler.referenceResolution.x;
@@ -271,6 +274,8 @@ public class UI : SingletonManager<UI>
 
 		ParticleSystem.MinMaxGradient col_grow = psGrow.main.startColor;
 		col_grow.color = Color.Lerp(colorStart, colorEnd, progress);
+		ParticleSystem.MainModule main_grow = psGrow.main;
+		main_grow.startColor = col_grow;
 
 		// The balloon animation is only ever enabled here, never disabled again in this class.
 		if (progress > 0.7f)
@@ -705,7 +710,7 @@ public class UI : SingletonManager<UI>
 		_loadedAds = false;
 
 		// Hides every second-level panel and the game scene before the ad flow. CloseNOADBox
-		// brings the game scene back only while playing or dead.
+		// brings the game scene back while playing or dead, and the main menu otherwise.
 		CloseSecondBoxChild();
 		gameScence.SetActive(false);
 
@@ -717,12 +722,12 @@ public class UI : SingletonManager<UI>
 		if (type == 0 && Base.isNoAds)
 		{
 			ADRESULT = 0;
-			CloseADBox();
+			CloseNOADBox();
 			return;
 		}
 
-		// With no network this returns with ADRESULT still set to the type and the ad box not
-		// shown. Any reward then depends on a later CloseNOADBox call.
+		// With no network the inner video ad plays instead; it pays the type only when watched
+		// for 5 seconds, and closes the ad flow.
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			Debug.Log("[CMPAdmob] show inner ads....");
@@ -734,13 +739,14 @@ public class UI : SingletonManager<UI>
 			{
 				ADRESULT = type;
 			}
+			StartCoroutine(playInnerAdVideo());
             return;
 		}
 
 		bool bAllowAllAdsTmp = false;
 
-		// When the ad is not yet ready, only a request is sent and no box or wait coroutine
-		// starts. The player sees nothing until a later call finds the ad ready.
+		// When the ad is not yet ready, only a request is sent, nothing is paid and the ad flow
+		// closes again. A later call finds the ad ready.
 		if (type == 0)
 		{
 			ADRESULT = 0;
@@ -749,6 +755,7 @@ public class UI : SingletonManager<UI>
 				print("[CMPAdmob] request interstitial ads....");
 
 				CMPAdmobManager.Instance.RequestInterstitialAd(bAllowAllAdsTmp);
+				CloseNOADBox();
 			}
 			else
 			{
@@ -762,7 +769,8 @@ public class UI : SingletonManager<UI>
 			print("[CMPAdmob] request rewarded video ads....");
 
 			CMPAdmobManager.Instance.RequestRewardedVideoAd(bAllowAllAdsTmp);
-			ADRESULT = type;
+			ADRESULT = 0;
+			CloseNOADBox();
 		}
 		else
 		{
@@ -930,7 +938,9 @@ public class UI : SingletonManager<UI>
 	{
 		_textLoadingAds.text = string.Format("Maybe network failure and Ads failed.");
 
-		if (!_showAds)
+		// Only a rewarded ad flow in progress (ADTYPE 1 or 2) is closed; a background preload
+		// failing leaves the open panels alone.
+		if (!_showAds && ADTYPE > 0)
 		{
 			_showAds = false;
 			ADRESULT = 0;

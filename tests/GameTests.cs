@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -221,6 +222,7 @@ public class GameTests
 	public void AdsPayNothingUnrewardedFailedOrOffline()
 	{
 		Start();
+		Program.Do("GamePlay");
 		Application.internetReachability = NetworkReachability.NotReachable;
 		ui.OpenNOADBox(1);
 		ui.onHandleRewardBasedVideoAdOpened(null, EventArgs.Empty);
@@ -228,7 +230,13 @@ public class GameTests
 		ui.OpenNOADBox(2);
 		ui.onHandleRewardBasedVideoAdFailed(null, EventArgs.Empty);
 		Program.Do("OpenNOADBox 1");
+		Assert.True(ui.gameScence.activeSelf);
+		Program.Do("CloseNOADBox");
 		Program.Do("playInnerAdVideo");
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Program.Do("OpenNOADBox 2");
+		Assert.True(ui.gameScence.activeSelf);
+		Program.Do("CloseNOADBox");
 		Assert.Equal(0, Base.currentSpirit);
 		Assert.Equal(0, Base.currentReverseMoney);
 	}
@@ -237,11 +245,16 @@ public class GameTests
 	public void NoAdsSkipsTheInterstitial()
 	{
 		Start();
+		Program.Do("GamePlay");
 		Base.isNoAds = true;
 		Printed();
 		Program.Do("OpenNOADBox 0");
 		Assert.DoesNotContain("interstitial", Printed());
 		Assert.False(ui.ADBox.activeSelf);
+		Assert.True(ui.gameScence.activeSelf);
+		Base.isNoAds = false;
+		Program.Do("OpenNOADBox 0");
+		Assert.True(ui.gameScence.activeSelf);
 	}
 
 	[Fact]
@@ -336,7 +349,7 @@ public class GameTests
 		Program.Do("7day/C/button");
 		Assert.Equal(5, Base.currentSpirit);
 		Assert.Equal(1, PlayerPrefs.GetInt("SignCount"));
-		Assert.Equal(DateTime.Today, Convert.ToDateTime(PlayerPrefs.GetString("SignStartDate")));
+		Assert.Equal(DateTime.Today, Convert.ToDateTime(PlayerPrefs.GetString("SignStartDate"), CultureInfo.InvariantCulture));
 		Assert.False(GameObject.Find("7day"));
 		Assert.EndsWith("(taken)", Text(ui.transform.Find("Activity").Find("7day").Find("C").Find("1").Find("Content").gameObject));
 	}
@@ -344,7 +357,7 @@ public class GameTests
 	void SignedBefore(int daysAgo, int signCount)
 	{
 		SceneHost.Clear();
-		PlayerPrefs.SetString("SignStartDate", DateTime.Today.AddDays(-daysAgo).ToString());
+		PlayerPrefs.SetString("SignStartDate", DateTime.Today.AddDays(-daysAgo).ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt("SignCount", signCount);
 		Start();
 	}
@@ -364,6 +377,8 @@ public class GameTests
 		SignedBefore(10, 7);
 		Assert.Equal(-1, Acitivity7DayInit.targetDay);
 		Assert.False(GameObject.Find("7day"));
+		SignedBefore(7, 7);
+		Assert.Equal(-1, Acitivity7DayInit.targetDay);
 	}
 
 	[Fact]

@@ -81,12 +81,17 @@ namespace UnityEngine
 			public Color color;
 		}
 
+		// A handle on its particle system, as in the engine: setting a value sets the system's.
 		public struct MainModule
 		{
-			public MinMaxGradient startColor;
+			internal ParticleSystem system;
+
+			public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value; } }
 		}
 
-		public MainModule main;
+		MinMaxGradient startColor;
+
+		public MainModule main { get { return new MainModule { system = this }; } }
 	}
 }
 
