@@ -88,9 +88,9 @@ public class M_7dayShowCheck : MonoBehaviour
 		Acitivity7DayInit.loopGet = showDay == 7 && signCount == 7;
 		if (showDay > 0 && showDay <= 7)
 		{
-			base.transform.Find("7day").gameObject.SetActive(value: true);
+			transform.Find("7day").gameObject.SetActive(true);
 		}
-		Button.ButtonClickedEvent onClick = base.transform.Find("7day").Find("C").Find("button")
+		Button.ButtonClickedEvent onClick = transform.Find("7day").Find("C").Find("button")
 			.GetComponent<Button>().onClick;
 		onClick.AddListener(delegate
 		{
@@ -124,14 +124,14 @@ public class M_7dayShowCheck : MonoBehaviour
 				}
 				// This blocks a second claim until targetDay is set again.
 				Acitivity7DayInit.targetDay = -1;
-				Transform transform = GameObject.Find("7day").transform.Find("C");
-				transform.Find("button").gameObject.GetComponent<Image>().color = new Color(0.5372549f, 0.5372549f, 0.5372549f, 1f);
+				Transform panel = GameObject.Find("7day").transform.Find("C");
+				panel.Find("button").gameObject.GetComponent<Image>().color = new Color(0.5372549f, 0.5372549f, 0.5372549f, 1f);
 				for (int i = 1; i <= 7; i++)
 				{
-					transform.Find(i.ToString()).Find("Content").GetComponent<Acitivity7DayInit>()
+					panel.Find(i.ToString()).Find("Content").GetComponent<Acitivity7DayInit>()
 						.refreshUI();
 				}
-				GameObject.Find("7day").SetActive(value: false);
+				GameObject.Find("7day").SetActive(false);
 				Acitivity7DayInit.loopGet = false;
 			}
 		});
