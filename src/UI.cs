@@ -336,10 +336,10 @@ public class UI : SingletonManager<UI>
 
 	public void ShowReviveGuild(float fPerCompelete)
 	{
-		int IcurrentReverni = PlayerPrefs.GetInt("ReviveCount", 0);
+		int reviveCount = PlayerPrefs.GetInt("ReviveCount", 0);
 
 		// The revive cost is 2 once any ReviveCount is stored and 1 before that.
-		if (IcurrentReverni > 0)
+		if (reviveCount > 0)
 		{
 			_reviveMoneyCount = 2;
 		}
@@ -357,9 +357,9 @@ public class UI : SingletonManager<UI>
 	{
 		reviveBlock.SetActive(true);
 
-		int IcurrentReverni = PlayerPrefs.GetInt("ReviveCount", 0);
+		int reviveCount = PlayerPrefs.GetInt("ReviveCount", 0);
 
-		if (IcurrentReverni > 0)
+		if (reviveCount > 0)
 		{
 			_reviveMoneyCount = 2;
 		}
@@ -380,7 +380,7 @@ public class UI : SingletonManager<UI>
 		Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 		if (!sLastDieTime.Equals("null"))
 		{
-			DateTime otime = toDataTime(sLastDieTime);
+			toDataTime(sLastDieTime);
 		}
 		else
 		{
@@ -579,10 +579,10 @@ public class UI : SingletonManager<UI>
 			messageICON.GetComponent<Image>().sprite = icons[iconid];
         }
 
-		var e = messageYes.GetComponent<Button>().onClick;
+		var yesClick = messageYes.GetComponent<Button>().onClick;
 		// Listeners are cleared first so earlier dialogs' callbacks do not fire as well.
-		e.RemoveAllListeners();
-		e.AddListener(() =>
+		yesClick.RemoveAllListeners();
+		yesClick.AddListener(() =>
 		{
 			if (yesCallback != null) yesCallback();
 		});
@@ -591,9 +591,9 @@ public class UI : SingletonManager<UI>
 		messageYes.SetActive(true);
 		messageYes.transform.GetChild(0).GetComponent<Text>().text = UnityGlobalObject<LanguageLocalizationManager>.GetInstance().GetString("Yes");
 
-		var d = messageNo.GetComponent<Button>().onClick;
-		d.RemoveAllListeners();
-		d.AddListener(() =>
+		var noClick = messageNo.GetComponent<Button>().onClick;
+		noClick.RemoveAllListeners();
+		noClick.AddListener(() =>
 		{
 			if (noCallback != null) noCallback();
 
@@ -1140,13 +1140,13 @@ public class UI : SingletonManager<UI>
 	{
 		foreach (Transform child in SingletonManager<UI>.Instance.inputname.transform)
 		{
-			InputField a = child.gameObject.GetComponent<InputField>();
-			if (a &&
-				a.text != string.Empty &&
-				a.text != "请输入测试名"
+			InputField field = child.gameObject.GetComponent<InputField>();
+			if (field &&
+				field.text != string.Empty &&
+				field.text != "请输入测试名"
 				)
 			{
-				Base.currentName = a.text;
+				Base.currentName = field.text;
 				break;
 			}
 		}
@@ -1156,13 +1156,13 @@ public class UI : SingletonManager<UI>
 	{
 		foreach (Transform child in SingletonManager<UI>.Instance.inputname.transform)
 		{
-			InputField a = child.gameObject.GetComponent<InputField>();
-			if (a &&
-				a.text != string.Empty &&
-				a.text != "请输入测试名"
+			InputField field = child.gameObject.GetComponent<InputField>();
+			if (field &&
+				field.text != string.Empty &&
+				field.text != "请输入测试名"
 				)
 			{
-				Base.currentName = a.text;
+				Base.currentName = field.text;
 				PlayerPrefs.SetString("currentName", Base.currentName);
 				inputname.SetActive(false);
 				SingletonManager<UI>.Instance.startText.SetActive(true);
